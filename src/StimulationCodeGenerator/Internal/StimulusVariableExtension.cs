@@ -180,8 +180,8 @@ namespace torneTec.SystemDesk.Components.StimulationCodeGenerator.Internal
             else
             {
                 DataTypeValue dataTypeValueOfComplexMember;
-                // A scalar adds something only when it is the selected member; any other scalar
-                // adds nothing.
+                // The selected scalar adds its own slot and index; any other scalar holds one slot
+                // and adds 1.
                 if (stimulusVariable.TryGetDataTypeOfComplexTypeMember(out dataTypeValueOfComplexMember) && !stimulusVariable.ComplexTypeMemberName.Equals(string.Empty, StringComparison.InvariantCulture) && dataTypeValueOfComplexMember == dataTypeValue)
                 {
                     var arrayIndexOfComplexMember = stimulusVariable.GetArrayIndexOfComplexMemberName();
@@ -197,6 +197,10 @@ namespace torneTec.SystemDesk.Components.StimulationCodeGenerator.Internal
                         // text is not a valid unsigned number.
                         absoluteRteTestPointIdentifier += uint.Parse(arrayIndexOfComplexMember) + 1;
                     }
+                }
+                else
+                {
+                    absoluteRteTestPointIdentifier += 1;
                 }
             }
 

@@ -159,7 +159,7 @@ namespace torneTec.SystemDesk.Components.StimulationCodeGenerator.Properties {
         }
         
         /// <summary>
-        ///   Looks up a localized string similar to f_.
+        ///   Looks up a localized string similar to o_.
         /// </summary>
         internal static string OffsetSymbolName {
             get {
@@ -168,7 +168,7 @@ namespace torneTec.SystemDesk.Components.StimulationCodeGenerator.Properties {
         }
         
         /// <summary>
-        ///   Looks up a localized string similar to mtwf:rteModule:rteOutputInterface:rteMapping.
+        ///   Looks up a localized string similar to rteMapping.
         /// </summary>
         internal static string RteMappingNode {
             get {

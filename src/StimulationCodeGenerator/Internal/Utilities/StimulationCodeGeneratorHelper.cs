@@ -71,10 +71,10 @@ namespace torneTec.SystemDesk.Components.StimulationCodeGenerator.Internal.Utili
           if (dataType != null)
           {
             stimulusVariableArrayDimension = GetArrayWidth(stimulusVariable);
-            // A variable is handled as complex when its type is an array or when GetArrayWidth
+            // A variable is handled as complex when its type is a struct or when GetArrayWidth
             // reports a positive width. A null width compares as false, so that alone never takes
             // this branch.
-            if (dataType.BaseType == BaseTypeEnum.Array || stimulusVariableArrayDimension > 0)
+            if (dataType.BaseType == BaseTypeEnum.Struct || stimulusVariableArrayDimension > 0)
             {
               if (stimulusVariable.TryGetDataTypeOfComplexTypeMember(out dataTypeOfComplexTypeMember))
               {
@@ -338,6 +338,42 @@ namespace torneTec.SystemDesk.Components.StimulationCodeGenerator.Internal.Utili
     }
 
     /// <summary>
+    /// Gets the name of the port value the stimulus variable is located in.
+    /// </summary>
+    /// <param name="stimulusVariable">The stimulus variable.</param>
+    /// <returns>The name of the port value.</returns>
+    internal static string GetPortValueName(StimulusVariable stimulusVariable)
+    {
+      var portValue = BaseElement.GetFirstOwnerOfType<PortValue>(stimulusVariable.SwaElement);
+      var name = string.Empty;
+
+      if (portValue != null)
+      {
+        name = portValue.Name;
+      }
+
+      return name;
+    }
+
+    /// <summary>
+    /// Gets the name of the ECU instance the ECU configuration of the VPU belongs to.
+    /// </summary>
+    /// <param name="vpu">The VPU.</param>
+    /// <returns>The name of the ECU instance.</returns>
+    internal static string GetEcuName(Vpu vpu)
+    {
+      var ecuInstance = BaseElement.GetFirstOwnerOfType<EcuInstance>(vpu.EcuConfiguration);
+      var name = string.Empty;
+
+      if (ecuInstance != null)
+      {
+        name = ecuInstance.Name;
+      }
+
+      return name;
+    }
+
+    /// <summary>
     /// Updates the RTE test point mapping.
     /// </summary>
     /// <param name="rteTpConfigFile">The RTE test point file.</param>
@@ -463,7 +499,7 @@ namespace torneTec.SystemDesk.Components.StimulationCodeGenerator.Internal.Utili
                          stimulusVariable.Value.SwaElement.QualifiedName,
                          MessageForwarder.EncodeParameterLinkInfo("entity", stimulusVariable.Value.SwaElement),
                          stimulusVariable.Value.Name,
-                         MessageForwarder.EncodeParameterLinkInfo("entity", stimulusVariable),
+                         MessageForwarder.EncodeParameterLinkInfo("entity", stimulusVariable.Value),
                          rteConfiguration.Name,
                          MessageForwarder.EncodeParameterLinkInfo("entity", rteConfiguration),
                          stimulusVariable.Value.Vpu.Name,
