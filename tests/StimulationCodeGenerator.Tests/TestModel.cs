@@ -21,6 +21,8 @@ namespace StimulationCodeGenerator.Tests
     {
         private readonly DirectoryInfo folder = Directory.CreateTempSubdirectory();
 
+        private readonly VariablesFolder variablesFolder = new VariablesFolder();
+
         private readonly PortValue port = new PortValue { Name = "Port", Owner = new AtomicSoftwareComponentValue { Name = "Swc" } };
 
         public TestModel()
@@ -29,22 +31,17 @@ namespace StimulationCodeGenerator.Tests
             component.Initialize();
             this.Generator = (IStimulationCodeGenerator)component.PpStimulationCodeGenerator.GetService(typeof(IStimulationCodeGenerator));
             var simulation = new Simulation();
-            simulation.VariablesFolders.Add(this.Folder);
-            this.Experiment.Simulations.Add(simulation);
+            simulation.VariablesFolders.Add(this.variablesFolder);
+            var experiment = new Experiment { OwnerSystemValue = new NamedEntity { Name = "System1" } };
+            experiment.Simulations.Add(simulation);
             var ecuConfiguration = new EcuConfiguration { Name = "EcuConfiguration1", Owner = new EcuInstance { Name = "Ecu1" } };
             ecuConfiguration.ModuleConfigurations.Add(new ModuleConfiguration { Name = "Rte", Definition = "dsEcu.RteModuleConfiguration" });
-            this.Vpu = new Vpu { Name = "Vpu1", Owner = this.Experiment, EcuConfiguration = ecuConfiguration };
+            this.Vpu = new Vpu { Name = "Vpu1", Owner = experiment, EcuConfiguration = ecuConfiguration };
         }
 
         public IStimulationCodeGenerator Generator { get; }
 
-        public Experiment Experiment { get; } = new Experiment { OwnerSystemValue = new NamedEntity { Name = "System1" } };
-
-        public VariablesFolder Folder { get; } = new VariablesFolder();
-
         public Vpu Vpu { get; }
-
-        public string WorkingDir => this.folder.FullName;
 
         public DataElementValue AddElement(string name, DataTypeValue dataType, int arrayWidth = 0)
         {
@@ -59,7 +56,7 @@ namespace StimulationCodeGenerator.Tests
         public StimulusVariable AddVariable(string name, NamedEntity element, string member = "", bool withSignalGenerator = true)
         {
             var variable = new StimulusVariable { Name = name, SwaElement = element, Vpu = this.Vpu, ComplexTypeMemberName = member, SignalGenerator = withSignalGenerator ? new SignalGenerator() : null };
-            this.Folder.StimulusVariables.Add(variable);
+            this.variablesFolder.StimulusVariables.Add(variable);
             return variable;
         }
 
@@ -69,12 +66,12 @@ namespace StimulationCodeGenerator.Tests
         public void WriteConfiguration(params string[] mappings)
         {
             var nodes = string.Concat(mappings.Select(mapping => "<rteMapping " + mapping + " />"));
-            File.WriteAllText(Path.Combine(this.WorkingDir, "dsEcu:rteFileSet[@Type='TestPointConfiguration']"), "<rteModule><rteOutputInterface>" + nodes + "</rteOutputInterface></rteModule>");
+            File.WriteAllText(Path.Combine(this.folder.FullName, "dsEcu:rteFileSet[@Type='TestPointConfiguration']"), "<rteModule><rteOutputInterface>" + nodes + "</rteOutputInterface></rteModule>");
         }
 
         public IStimulationCodeGenerationInformation Generate()
         {
-            return this.Generator.StartStimulationCodeGeneration(this.Vpu, this.WorkingDir, Path.Combine(this.WorkingDir, "target"));
+            return this.Generator.StartStimulationCodeGeneration(this.Vpu, this.folder.FullName, Path.Combine(this.folder.FullName, "target"));
         }
 
         public void Dispose()
