@@ -10,6 +10,7 @@ namespace StimulationCodeGenerator.Tests
     using torneTec.SystemDesk.Core;
     using torneTec.SystemDesk.Entities.Simulations;
     using torneTec.SystemDesk.Entities.SoftwareSystems.Datatype;
+    using torneTec.SystemDesk.Entities.SoftwareSystems.InterfaceElements;
     using torneTec.SystemDesk.Entities.SoftwareSystems.InternalBehaviour;
     using Xunit;
 
@@ -146,6 +147,15 @@ namespace StimulationCodeGenerator.Tests
             speed.AccessingRunnables.Add(new RunnableValue { Name = "Cyclic" });
             var error = AssertAborted(this.model.Generate(), 1013);
             Assert.Equal("Cyclic", error.Parameters[1].Key);
+        }
+
+        [Fact]
+        public void Generate_AbortsWhenTestServiceIsAlreadyDefinedForAnOperationArgument()
+        {
+            this.model.AddVariable("LimitStimulus", new OperationArgumentValue { Name = "Limit", DataType = TestModel.Type(BaseTypeEnum.UInt16) });
+            this.model.WriteConfiguration(Mapping("10", "/Limit", "Service1"));
+
+            AssertAborted(this.model.Generate(), 1012);
         }
 
         [Fact]

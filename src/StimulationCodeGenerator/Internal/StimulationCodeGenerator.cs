@@ -90,8 +90,7 @@ namespace torneTec.SystemDesk.Components.StimulationCodeGenerator.Internal
 
                     if (File.Exists(rteTestPointConfigFile))
                     {
-                        // When the update fails, the status stays None and the update messages are
-                        // dropped, because the None result carries no message at all.
+                        // When the update fails, the generation is aborted with the update messages.
                         bool isSuccessful = StimulationCodeGeneratorHelper.UpdateRteTestPointMappings(rteTestPointConfigFile, this.vpu, moduleConfiguration, out codeGenerationMessages);
 
                         if (isSuccessful)
@@ -140,6 +139,10 @@ namespace torneTec.SystemDesk.Components.StimulationCodeGenerator.Internal
                             {
                                 generationStatus = GenerationStatus.Aborted;
                             }
+                        }
+                        else
+                        {
+                            generationStatus = GenerationStatus.Aborted;
                         }
                     }
                     else

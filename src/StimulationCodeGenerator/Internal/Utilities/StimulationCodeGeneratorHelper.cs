@@ -510,9 +510,9 @@ namespace torneTec.SystemDesk.Components.StimulationCodeGenerator.Internal.Utili
           foreach (var rteTestPointMapping in rteTestPointMappingsOfSwaElement.Where(
             rteTestPointMapping => rteTestPointMapping.TestPointServiceIdentifier.Equals(string.Empty, StringComparison.InvariantCulture) == false))
           {
-            // The cast requires the SWA element to be a DataElementValue. Operation-argument
-            // variables that reach this branch throw InvalidCastException.
-            var dataElementRunnable = GetAccessingRunnable((DataElementValue)stimulusVariable.Value.SwaElement, rteTestPointMapping);
+            // Only a DataElementValue has accessing runnables; an operation argument is reported
+            // without a runnable.
+            var dataElementRunnable = stimulusVariable.Value.SwaElement is DataElementValue dataElementValue ? GetAccessingRunnable(dataElementValue, rteTestPointMapping) : null;
 
             if (dataElementRunnable == null)
             {
