@@ -71,9 +71,8 @@ namespace torneTec.SystemDesk.Components.StimulationCodeGenerator.Internal
             var rteTestPointMappings = StimulationCodeGeneratorHelper.GetRteTestPointMappings();
             IList<RteTestPointMapping> rteTestPointMappingsOfSymbol = new List<RteTestPointMapping>();
             // Only ValueElement symbols can match; any other element kind yields an empty list.
-            if (stimulusVariable.SwaElement is ValueElement)
+            if (stimulusVariable.SwaElement is ValueElement valueElement)
             {
-                var valueElement = stimulusVariable.SwaElement as ValueElement;
                 // Case-sensitive comparison, so qualified names must match exactly.
                 foreach (var rteTestPointMapping in rteTestPointMappings.Where(rteTestPointMapping => rteTestPointMapping.QualifiedName.Equals(valueElement.QualifiedName, StringComparison.InvariantCulture)))
                 {

@@ -154,12 +154,11 @@ namespace torneTec.SystemDesk.Components.StimulationCodeGenerator.Internal.Utili
 
       // For a stimulus variable, its own data type is tried first. If that gives no width, the
       // lookup falls back to the SWA element it points to.
-      if (baseElement is StimulusVariable)
+      if (baseElement is StimulusVariable stimulusVariable)
       {
-        var swaElement = baseElement as StimulusVariable;
-        baseElement = swaElement.SwaElement;
+        baseElement = stimulusVariable.SwaElement;
 
-        if (swaElement.TryGetDataType(out DataTypeValue dataTypeValue))
+        if (stimulusVariable.TryGetDataType(out DataTypeValue dataTypeValue))
         {
           if (dataTypeValue.CheckGetArrayWidth())
           {
@@ -172,28 +171,25 @@ namespace torneTec.SystemDesk.Components.StimulationCodeGenerator.Internal.Utili
       // check fails, leaves the result null rather than zero.
       if (arrayWidth == null)
       {
-        if (baseElement is DataElementValue)
+        if (baseElement is DataElementValue dataElementValue)
         {
-          var dataElementValue = baseElement as DataElementValue;
           if (dataElementValue.CheckGetArrayWidth())
           {
             arrayWidth = dataElementValue.ArrayWidth;
           }
         }
-        else if (baseElement is OperationArgumentValue)
+        else if (baseElement is OperationArgumentValue operationArgumentValue)
         {
-          var operationArgumentValue = baseElement as OperationArgumentValue;
           if (operationArgumentValue.CheckGetArrayWidth())
           {
             arrayWidth = operationArgumentValue.ArrayWidth;
           }
         }
-        else if (baseElement is DataTypeValue)
+        else if (baseElement is DataTypeValue dataTypeValue)
         {
-          var dataElementValue = baseElement as DataTypeValue;
-          if (dataElementValue.CheckGetArrayWidth())
+          if (dataTypeValue.CheckGetArrayWidth())
           {
-            arrayWidth = (baseElement as DataTypeValue).ArrayWidth;
+            arrayWidth = dataTypeValue.ArrayWidth;
           }
         }
       }
@@ -236,9 +232,9 @@ namespace torneTec.SystemDesk.Components.StimulationCodeGenerator.Internal.Utili
       // then ends in a trailing separator.
       var elementName = string.Empty;
 
-      if (stimulusVariable.SwaElement is ValueElement)
+      if (stimulusVariable.SwaElement is ValueElement valueElement)
       {
-        elementName = (stimulusVariable.SwaElement as ValueElement).Name;
+        elementName = valueElement.Name;
       }
 
       return elementName;
