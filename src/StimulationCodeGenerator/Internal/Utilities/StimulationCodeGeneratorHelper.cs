@@ -208,15 +208,15 @@ namespace torneTec.SystemDesk.Components.StimulationCodeGenerator.Internal.Utili
       // Gathers the variables from every simulation's folders that belong to this VPU. Variables
       // without an SWA element or VPU are skipped, as are those whose element is neither a data
       // element nor an operation argument.
-      var stimulusVariablesOfSelectedViCECUs = experiment.Simulations.SelectMany(s => s.VariablesFolders, (simulation, variableFolder) => new { simulation, variableFolder }).SelectMany(@t => @t.variableFolder.StimulusVariables, (@t, stimulusVariable) => new { @t, stimulusVariable }).Where(@t => @t.stimulusVariable.SwaElement != null && @t.stimulusVariable.Vpu != null &&
-                                                                                                                                                                                                                                vpu.Id == @t.stimulusVariable.Vpu.Id &&
-                                                                                                                                                                                                                                (@t.stimulusVariable.SwaElement is DataElementValue || @t.stimulusVariable.SwaElement is OperationArgumentValue)).Select(@t => @t.stimulusVariable).ToList();
+      var stimulusVariablesOfSelectedViCECUs = experiment.Simulations.SelectMany(simulation => simulation.VariablesFolders).SelectMany(variableFolder => variableFolder.StimulusVariables).Where(stimulusVariable => stimulusVariable.SwaElement != null && stimulusVariable.Vpu != null &&
+                                                                                                                                                                                                                     vpu.Id == stimulusVariable.Vpu.Id &&
+                                                                                                                                                                                                                     (stimulusVariable.SwaElement is DataElementValue || stimulusVariable.SwaElement is OperationArgumentValue)).ToList();
 
       // Folders directly under the experiment are added after the simulation folders with the same
       // filter. The same variable can appear twice only if it sits in both places.
-      stimulusVariablesOfSelectedViCECUs.AddRange(experiment.VariablesFolders.SelectMany(variableFolder => variableFolder.StimulusVariables, (variableFolder, stimulusVariable) => new { variableFolder, stimulusVariable }).Where(@t => @t.stimulusVariable.SwaElement != null && @t.stimulusVariable.Vpu != null &&
-                                                                                                                                                                                                                                                  vpu.Id == @t.stimulusVariable.Vpu.Id &&
-                                                                                                                                                                                                                                                  (@t.stimulusVariable.SwaElement is DataElementValue || @t.stimulusVariable.SwaElement is OperationArgumentValue)).Select(@t => @t.stimulusVariable));
+      stimulusVariablesOfSelectedViCECUs.AddRange(experiment.VariablesFolders.SelectMany(variableFolder => variableFolder.StimulusVariables).Where(stimulusVariable => stimulusVariable.SwaElement != null && stimulusVariable.Vpu != null &&
+                                                                                                                                                                       vpu.Id == stimulusVariable.Vpu.Id &&
+                                                                                                                                                                       (stimulusVariable.SwaElement is DataElementValue || stimulusVariable.SwaElement is OperationArgumentValue)));
 
       return stimulusVariablesOfSelectedViCECUs;
     }
