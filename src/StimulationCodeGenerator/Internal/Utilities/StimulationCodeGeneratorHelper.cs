@@ -401,14 +401,14 @@ namespace torneTec.SystemDesk.Components.StimulationCodeGenerator.Internal.Utili
         if (xmlDocument.Root != null)
         {
           // Every mapping node anywhere in the document is read, at any depth under the root.
-          var simulationIntegrationNodes = from XElement node in xmlDocument.Root.Descendants(Resources.RteMappingNode) select node;
-          foreach (var simulationIntegrationNode in simulationIntegrationNodes)
+          var rteMappingNodes = xmlDocument.Root.Descendants(Resources.RteMappingNode);
+          foreach (var rteMappingNode in rteMappingNodes)
           {
             var result = new RteTestPointMapping();
             var tpKindAttributeStatus = false;
             // Attributes are read in document order. Any attribute placed after a matching kind
             // attribute is never read.
-            foreach (var attribute in simulationIntegrationNode.Attributes())
+            foreach (var attribute in rteMappingNode.Attributes())
             {
               if (Resources.TpServiceAttribute == attribute.Name)
               {
@@ -565,7 +565,7 @@ namespace torneTec.SystemDesk.Components.StimulationCodeGenerator.Internal.Utili
       // Only earlier messages of Error severity are compared, and the comparison uses the rendered
       // text. Two errors with the same wording count as the same error even if they link to
       // different entities.
-      var messageExist = messages.Where(rawMessage1 => rawMessage1.Severity == Severity.Error).Any(rawMessage1 => MessageForwarder.GetMessageText(rawMessage1).Equals(messageText, StringComparison.InvariantCulture));
+      var messageExist = messages.Where(existingMessage => existingMessage.Severity == Severity.Error).Any(existingMessage => MessageForwarder.GetMessageText(existingMessage).Equals(messageText, StringComparison.InvariantCulture));
 
       if (messageExist == false)
       {
