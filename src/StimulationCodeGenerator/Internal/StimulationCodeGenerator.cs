@@ -256,7 +256,7 @@ namespace torneTec.SystemDesk.Components.StimulationCodeGenerator.Internal
         {
             DateTime actualTime = DateTime.Now;
 
-            var prolog = new CCodeFilePrologTokens
+            return new CCodeFilePrologTokens
             {
                 System = ((NamedEntity)this.experiment.OwnerSystemValue).Name,
                 Ecu = StimulationCodeGeneratorHelper.GetEcuName(this.vpu),
@@ -267,8 +267,6 @@ namespace torneTec.SystemDesk.Components.StimulationCodeGenerator.Internal
                 SystemDeskVersion = EnvironmentManager.ApplicationBuildVersion,
                 Copyright = actualTime.ToString(Resources.CopyrightDateFormat, CultureInfo.InvariantCulture)
             };
-
-            return prolog;
         }
 
         /// <summary>
